@@ -14,7 +14,7 @@ internal class DungeonExtender
     private const float MIN_MAP_SIZE_MULTIPLIER = 1.25f;
 
     private const float MAX_SCRAP_AMOUNT_SCALING_MULTIPLIER = 5.0f;
-    private const float MIN_PLAYER_SIZE = 1f;
+    private const float MIN_SCRAP_AMOUNT_SCALING_MULTIPLIER = 1f;
 
     private const float DIFFICULTY_SCALING_FACTOR = 1.25f;
     private const float MAP_SCALING_FACTOR = 1.25f;
@@ -28,7 +28,7 @@ internal class DungeonExtender
 
         // Result is clamped to 1..5. With 8 players: 1.25 * 8 / 4 = 2.5, times the current
         // multiplier, then clamped.
-        roundManager.scrapAmountMultiplier = Mathf.Min(MAX_SCRAP_AMOUNT_SCALING_MULTIPLIER, Mathf.Max(MIN_PLAYER_SIZE, roundManager.scrapAmountMultiplier * getScrapScalingDifficultyBasedOnPlayers()));
+        roundManager.scrapAmountMultiplier = Mathf.Min(MAX_SCRAP_AMOUNT_SCALING_MULTIPLIER, Mathf.Max(MIN_SCRAP_AMOUNT_SCALING_MULTIPLIER, roundManager.scrapAmountMultiplier * getScrapScalingDifficultyBasedOnPlayers()));
         // Clamped to 1.25..6. With 2 players: 1.25 * 2 / 4 = 0.625, so a base of 1.0 is raised to
         // the 1.25 floor.
         roundManager.mapSizeMultiplier = Mathf.Min(MAX_MAP_SIZE_MULTIPLIER, Mathf.Max(MIN_MAP_SIZE_MULTIPLIER, roundManager.mapSizeMultiplier * getMapSizeScalingBasedOnPlayers()));
@@ -54,7 +54,7 @@ internal class DungeonExtender
         int playeramount= getNumberOfPlayers();
         
         // Floored at 1 so small lobbies never reduce the loot amount.
-        return Mathf.Max(MIN_PLAYER_SIZE,DIFFICULTY_SCALING_FACTOR * (playeramount/4.0f));
+        return Mathf.Max(MIN_SCRAP_AMOUNT_SCALING_MULTIPLIER,DIFFICULTY_SCALING_FACTOR * (playeramount/4.0f));
     }
 
 
