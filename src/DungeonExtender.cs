@@ -115,7 +115,7 @@ internal class DungeonExtender
     /// </summary>
     [HarmonyPatch(typeof(DunGen.BranchCountHelper), "ComputeBranchCountsGlobal")]
     [HarmonyPrefix]
-    private static bool ComputeBranchCountsGlobal(DunGen.Graph.DungeonFlow dungeonFlow, RandomStream randomStream, DungeonProxy proxyDungeon, ref int[] mainPathBranches)
+    private static bool ComputeBranchCountsGlobalPrefix(DunGen.Graph.DungeonFlow dungeonFlow, RandomStream randomStream, DungeonProxy proxyDungeon, ref int[] mainPathBranches)
     {
         for (int pathIndex = 0; pathIndex < mainPathBranches.Length; ++pathIndex)
         {
