@@ -99,10 +99,10 @@ internal class DungeonExtender
         {
             TileProxy mainPathTile = proxyDungeon.MainPathTiles[pathIndex];
             // Tiles without an archetype keep their existing value in the array.
-            if (!(mainPathTile.Placement.Archetype == null))
+            if (mainPathTile.Placement.Archetype != null)
             {
                 // Every free doorway on a main-path tile becomes a branch.
-                mainPathBranches[pathIndex] = mainPathTile.UnusedDoorways.Count<DoorwayProxy>();
+                mainPathBranches[pathIndex] = mainPathTile.UnusedDoorways.Count();
             }
         }   
         
@@ -120,9 +120,9 @@ internal class DungeonExtender
         for (int pathIndex = 0; pathIndex < mainPathBranches.Length; ++pathIndex)
         {
             TileProxy mainPathTile = proxyDungeon.MainPathTiles[pathIndex];
-            if (!(mainPathTile.Placement.Archetype == null))
+            if (mainPathTile.Placement.Archetype != null)
             {
-                mainPathBranches[pathIndex] =   mainPathTile.UnusedDoorways.Count<DoorwayProxy>();
+                mainPathBranches[pathIndex] =   mainPathTile.UnusedDoorways.Count();
             }
         }
         Console.WriteLine("Branch Count Global Forced to Max UnusedDoorways");

@@ -27,7 +27,7 @@ namespace JalveTro
             
             // Log must be set before the patches run, since other classes reach the logger through
             // this static field.
-            Log = base.Logger;
+            Log = Logger;
             
             Harmony harmony = new Harmony(PluginInfo.PLUGIN_GUID);
             // Applies every [HarmonyPatch] class in this assembly, including DungeonExtender.
