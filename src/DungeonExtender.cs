@@ -51,10 +51,8 @@ internal class DungeonExtender
     // Linearly interpolates the scrap multiplier based on the number of players
     private static float getScrapScalingDifficultyBasedOnPlayers()
     {
-        int playeramount= getNumberOfPlayers();
-        
         // Floored at 1 so small lobbies never reduce the loot amount.
-        return Mathf.Max(MIN_SCRAP_AMOUNT_SCALING_MULTIPLIER,DIFFICULTY_SCALING_FACTOR * (playeramount/4.0f));
+        return Mathf.Max(MIN_SCRAP_AMOUNT_SCALING_MULTIPLIER,DIFFICULTY_SCALING_FACTOR * (getNumberOfPlayers()/4.0f));
     }
 
 
